@@ -1,0 +1,175 @@
+using UnityEngine;
+
+/// <summary>
+/// Menu button that swaps between its down and up sprites and runs an action when press and release
+/// both land on it. Every instance raycasts on each click, so each button checks that the hit is
+/// itself.
+/// </summary>
+public class MenuBut : MonoBehaviour {
+	
+	public string downName = string.Empty;
+	public string upName = string.Empty;
+	
+	public string clickname = string.Empty;
+	
+	RaycastHit hitt = new RaycastHit();
+
+	void Start () 
+	{
+		
+	}
+	
+	void Update () 
+	{
+		if(Input.GetMouseButtonDown(0))
+		{
+			Camera cameras = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
+			if (cameras != null) {
+				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
+				// Only colliders on layer 8 are hit, so buttons must be placed on that layer.
+				Physics.Raycast (ray, out hitt, Mathf.Infinity, 1 << 8);
+				if (null != hitt.transform && hitt.transform.gameObject == this.gameObject) 
+				{
+					clickname = hitt.transform.gameObject.name;
+
+					// A missing exSprite is only checked on the miss path; a button with a
+					// downName or upName must carry one.
+					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
+					if(downName.Length > 0)
+					{
+						int indexs = ts.atlas.GetIndexByName(downName);
+						if(indexs != ts.index)
+						{
+							ts.SetSprite(ts.atlas, indexs);
+						}
+					}
+				}
+				else
+				{
+					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
+					if(upName.Length > 0 && ts != null)
+					{
+						int indexs = ts.atlas.GetIndexByName(upName);
+						if(indexs != ts.index)
+						{
+							ts.SetSprite(ts.atlas, indexs);
+						}
+					}
+				}
+			}
+		}
+		else if(Input.GetMouseButtonUp(0))
+		{
+			Camera cameras = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
+			if (cameras != null) 
+			{
+				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
+				Physics.Raycast (ray, out hitt, Mathf.Infinity, 1 << 8);
+				if (null != hitt.transform && hitt.transform.gameObject == this.gameObject) 
+				{
+					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
+					if(upName.Length > 0)
+					{
+						int indexs = ts.atlas.GetIndexByName(upName);
+						if(indexs != ts.index)
+						{
+							ts.SetSprite(ts.atlas, indexs);
+						}
+					}
+					
+					// Treats the release as a click only if the press started on a button with the
+					// same name, so dragging onto a button does not fire it.
+					if(clickname != hitt.transform.gameObject.name)
+					{
+						return ;
+					}
+
+					// Actions are chosen by substring of the object name, so a name holding two
+					// keys fires only the first match in this order.
+					if(hitt.transform.gameObject.name.IndexOf("MoreGame") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("FlightCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						thead.FreeFullAd();
+
+						thead.CallMoreActivity();
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("PlayGame") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("FlightCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						thead.FreeFullAd();
+
+						Application.LoadLevel("level");
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("ShareGame") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("FlightCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						thead.FreeFullAd();
+
+						thead.CallShareApp();
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("LeftArrow") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("UiCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						GameObject thead = GameObject.Find("ManaLev");
+						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
+						thead2.ClickLeft();
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("RightArrow") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("UiCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						GameObject thead = GameObject.Find("ManaLev");
+						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
+						thead2.ClickRight();
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("BackBut") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("UiCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						Application.LoadLevel("Menu");
+					}
+					else if(hitt.transform.gameObject.name.IndexOf("ExitGame") >= 0)
+					{
+						GameObject thead1 = GameObject.Find("FlightCamera");
+						thead1.GetComponent<AudioSource>().Play();
+
+						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						thead.FreeFullAd();
+
+						thead.CallAdSplash();
+					}
+				}
+				else
+				{
+					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
+					if(upName.Length > 0)
+					{
+						int indexs = ts.atlas.GetIndexByName(upName);
+						if(indexs != ts.index)
+						{
+							ts.SetSprite(ts.atlas, indexs);
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	public void GoMenu()
+	{
+		Application.LoadLevel("StartM");
+	}
+}
