@@ -46,6 +46,8 @@ public class MenuBut : MonoBehaviour {
 				}
 				else
 				{
+					// A press off this button, so a release on it later is no click.
+					clickname = string.Empty;
 					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
 					if(upName.Length > 0 && ts != null)
 					{

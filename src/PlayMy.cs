@@ -58,15 +58,16 @@ public class PlayMy : MonoBehaviour
 	public void CallFullAd()
 	{
 		jo.Call("adInterstitialInit");
+		bFullAd = true;
 	}
 	
 	public void CallFreeFullAd()
 	{
-		// bFullAd is never set to true in this class, so this call is skipped unless something
-		// else sets it.
+		// Frees the full-screen ad only when CallFullAd asked for one.
 		if(bFullAd)
 		{
 			jo.Call("adInterstitialFree");
+			bFullAd = false;
 		}
 	}
 	
