@@ -14,4 +14,10 @@ public class GameUI : MonoBehaviour
 	}
 
 	public int Mode = (int)GameMode.Game;
+
+	void Start()
+	{
+		// A level starts in play with time running, also after a win or a pause froze it.
+		Time.timeScale = 1;
+	}
 }

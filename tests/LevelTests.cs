@@ -71,6 +71,8 @@ public class LevelTests
 		Assert.False(info.KillObj.activeSelf);
 		Assert.Equal(3, PlayerPrefs.GetInt("Star0", 0));
 		Assert.Equal(1, PlayerPrefs.GetInt("State1", 0));
+		Play.Steps("send MenuObj GoMenu", "press PlayGame", "release PlayGame");
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
