@@ -36,8 +36,9 @@ public static class AdServer
 			{
 			}
 			string file = Path.Combine(folder, new Uri(new Uri("http://localhost"), target).AbsolutePath.TrimStart('/'));
-			byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-			stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + (File.Exists(file) ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+			bool found = File.Exists(file);
+			byte[] body = found ? File.ReadAllBytes(file) : new byte[0];
+			stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + (found ? "200 OK" : "404 Not Found") + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
 			stream.Write(body);
 		}
 	}
