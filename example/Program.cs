@@ -134,7 +134,8 @@ public static class Program
 		{
 			Console.WriteLine("  " + a.name + " " + a.adurl + " " + a.picurl + (a.bDisplay ? " shown" : " hidden"));
 		}
-		Console.WriteLine("next " + ads.AdList[ads.GetNextAd()].name + ", exist " + ads.AdList[ads.GetExistDisplay()].name + ", display " + ads.AdList[ads.GetDisplay()].name);
+		Func<int, string> name = i => i < 0 ? "none" : ads.AdList[i].name;
+		Console.WriteLine("next " + name(ads.GetNextAd()) + ", exist " + name(ads.GetExistDisplay()) + ", display " + name(ads.GetDisplay()));
 	}
 
 	static GameObject Obj(string name, float x = 0, float y = 0, GameObject parent = null)

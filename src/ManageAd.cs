@@ -64,11 +64,15 @@ public class ManageAd : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks a random shown ad other than the last one and other than this game. Loops forever if
-	/// no such entry exists, for example when only one ad is left shown.
+	/// Picks a random shown ad other than the last one and other than this game. When no such
+	/// entry exists, gives the last one again if it is still shown, else -1.
 	/// </summary>
 	public int GetNextAd()
 	{
+		if(!AdList.Exists(ad => ad.bDisplay && ad.name != srcid && AdList.IndexOf(ad) != DisplayIndex))
+		{
+			return (DisplayIndex >= 0 && AdList[DisplayIndex].bDisplay) ? DisplayIndex : -1;
+		}
 		while(true)
 		{
 			int iRandom = UnityEngine.Random.Range(0, AdList.Count);
@@ -98,11 +102,15 @@ public class ManageAd : MonoBehaviour
 		return DisplayIndex;
 	}
 	/// <summary>
-	/// Unlike GetNextAd, this may repeat the last ad and may return this game's own entry. Loops
-	/// forever if every entry is hidden.
+	/// Unlike GetNextAd, this may repeat the last ad and may return this game's own entry. Gives -1
+	/// if every entry is hidden.
 	/// </summary>
 	public int GetDisplay()
 	{
+		if(!AdList.Exists(ad => ad.bDisplay))
+		{
+			return -1;
+		}
 		while(true)
 		{
 			DisplayIndex = UnityEngine.Random.Range(0, AdList.Count);
