@@ -163,9 +163,7 @@ public class PlayInfo : MonoBehaviour
 	
 	void Update() 
 	{
-		// Mode 0 is taken as gameplay here; the Escape check below compares with
-		// GameUI.GameMode.Game.
-		if(menu.Mode == 0)
+		if(menu.Mode == (int)GameUI.GameMode.Game)
 		{
 			if(play)
 			{
