@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ManData : MonoBehaviour
 {
-	public class LevlelData
+	public class LevelData
 	{
 		// 1: unlocked.
 		public int State = 0;
@@ -15,15 +15,15 @@ public class ManData : MonoBehaviour
 
 	public int MaxLevel = 5;
 	public int CurrentLevel = 0;
-	LevlelData[] Levels;
+	LevelData[] Levels;
 
 	void Awake()
 	{
 		DontDestroyOnLoad(this);
-		Levels = new LevlelData[MaxLevel];
+		Levels = new LevelData[MaxLevel];
 		for(int i = 0; i < MaxLevel; i ++)
 		{
-			Levels[i] = new LevlelData();
+			Levels[i] = new LevelData();
 			// Level 0 is unlocked from the first start.
 			Levels[i].State = PlayerPrefs.GetInt("State" + i, i == 0 ? 1 : 0);
 			Levels[i].Star = PlayerPrefs.GetInt("Star" + i, 0);
@@ -35,7 +35,7 @@ public class ManData : MonoBehaviour
 		return CurrentLevel;
 	}
 
-	public LevlelData GetLD(int i)
+	public LevelData GetLD(int i)
 	{
 		return Levels[i];
 	}
@@ -51,7 +51,7 @@ public class ManData : MonoBehaviour
 		}
 	}
 
-	public void SavaAllData()
+	public void SaveAllData()
 	{
 		for(int i = 0; i < MaxLevel; i ++)
 		{

@@ -28,7 +28,7 @@ public class ManageAd : MonoBehaviour
 	private string[] DestArray = new string[]{"bomb_expert", "feed_me", "unblock_car", "tomb_jewels", "all", "light_up", "3d_bowling", "darts_man", "bmx_monkey"};
 	public Texture2D[] LocalTex = new Texture2D[9];
 
-	private string LoaclDestUrl = "http://www.adserver.example/unity/from_gamead.php?";
+	private string LocalDestUrl = "http://www.adserver.example/unity/from_gamead.php?";
 	public List<AdData> AdList = new List<AdData>();
 	public string xmlstr = string.Empty;
 
@@ -43,7 +43,7 @@ public class ManageAd : MonoBehaviour
 			thead.picurl = string.Empty;
 			// Default click-through link; a remote entry with an empty desturl builds its own from
 			// the remote adurl instead.
-			thead.adurl = LoaclDestUrl + "srcid=" + srcid + "&destid=" + thead.name;
+			thead.adurl = LocalDestUrl + "srcid=" + srcid + "&destid=" + thead.name;
 			thead.localtex = LocalTex[i];
 			thead.adtex = null;
 			thead.bDisplay = true;

@@ -12,7 +12,7 @@ public class MenuBut : MonoBehaviour {
 	
 	public string clickname = string.Empty;
 	
-	RaycastHit hitt = new RaycastHit();
+	RaycastHit hit = new RaycastHit();
 
 	void Start () 
 	{
@@ -27,20 +27,20 @@ public class MenuBut : MonoBehaviour {
 			if (cameras != null) {
 				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
 				// Only colliders on layer 8 are hit, so buttons must be placed on that layer.
-				Physics.Raycast (ray, out hitt, Mathf.Infinity, 1 << 8);
-				if (null != hitt.transform && hitt.transform.gameObject == this.gameObject) 
+				Physics.Raycast (ray, out hit, Mathf.Infinity, 1 << 8);
+				if (null != hit.transform && hit.transform.gameObject == this.gameObject) 
 				{
-					clickname = hitt.transform.gameObject.name;
+					clickname = hit.transform.gameObject.name;
 
 					// A missing exSprite is only checked on the miss path; a button with a
 					// downName or upName must carry one.
 					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
 					if(downName.Length > 0)
 					{
-						int indexs = ts.atlas.GetIndexByName(downName);
-						if(indexs != ts.index)
+						int index = ts.atlas.GetIndexByName(downName);
+						if(index != ts.index)
 						{
-							ts.SetSprite(ts.atlas, indexs);
+							ts.SetSprite(ts.atlas, index);
 						}
 					}
 				}
@@ -51,10 +51,10 @@ public class MenuBut : MonoBehaviour {
 					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
 					if(upName.Length > 0 && ts != null)
 					{
-						int indexs = ts.atlas.GetIndexByName(upName);
-						if(indexs != ts.index)
+						int index = ts.atlas.GetIndexByName(upName);
+						if(index != ts.index)
 						{
-							ts.SetSprite(ts.atlas, indexs);
+							ts.SetSprite(ts.atlas, index);
 						}
 					}
 				}
@@ -66,29 +66,29 @@ public class MenuBut : MonoBehaviour {
 			if (cameras != null) 
 			{
 				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
-				Physics.Raycast (ray, out hitt, Mathf.Infinity, 1 << 8);
-				if (null != hitt.transform && hitt.transform.gameObject == this.gameObject) 
+				Physics.Raycast (ray, out hit, Mathf.Infinity, 1 << 8);
+				if (null != hit.transform && hit.transform.gameObject == this.gameObject) 
 				{
 					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
 					if(upName.Length > 0)
 					{
-						int indexs = ts.atlas.GetIndexByName(upName);
-						if(indexs != ts.index)
+						int index = ts.atlas.GetIndexByName(upName);
+						if(index != ts.index)
 						{
-							ts.SetSprite(ts.atlas, indexs);
+							ts.SetSprite(ts.atlas, index);
 						}
 					}
 					
 					// Treats the release as a click only if the press started on a button with the
 					// same name, so dragging onto a button does not fire it.
-					if(clickname != hitt.transform.gameObject.name)
+					if(clickname != hit.transform.gameObject.name)
 					{
 						return ;
 					}
 
 					// Actions are chosen by substring of the object name, so a name holding two
 					// keys fires only the first match in this order.
-					if(hitt.transform.gameObject.name.IndexOf("MoreGame") >= 0)
+					if(hit.transform.gameObject.name.IndexOf("MoreGame") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("FlightCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -98,7 +98,7 @@ public class MenuBut : MonoBehaviour {
 
 						thead.CallMoreActivity();
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("PlayGame") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("PlayGame") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("FlightCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -108,7 +108,7 @@ public class MenuBut : MonoBehaviour {
 
 						Application.LoadLevel("level");
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("ShareGame") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("ShareGame") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("FlightCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -118,7 +118,7 @@ public class MenuBut : MonoBehaviour {
 
 						thead.CallShareApp();
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("LeftArrow") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("LeftArrow") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("UiCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -127,7 +127,7 @@ public class MenuBut : MonoBehaviour {
 						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
 						thead2.ClickLeft();
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("RightArrow") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("RightArrow") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("UiCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -136,14 +136,14 @@ public class MenuBut : MonoBehaviour {
 						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
 						thead2.ClickRight();
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("BackBut") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("BackBut") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("UiCamera");
 						thead1.GetComponent<AudioSource>().Play();
 
 						Application.LoadLevel("Menu");
 					}
-					else if(hitt.transform.gameObject.name.IndexOf("ExitGame") >= 0)
+					else if(hit.transform.gameObject.name.IndexOf("ExitGame") >= 0)
 					{
 						GameObject thead1 = GameObject.Find("FlightCamera");
 						thead1.GetComponent<AudioSource>().Play();
@@ -159,10 +159,10 @@ public class MenuBut : MonoBehaviour {
 					exSprite ts = (exSprite)this.GetComponent(typeof(exSprite));
 					if(upName.Length > 0)
 					{
-						int indexs = ts.atlas.GetIndexByName(upName);
-						if(indexs != ts.index)
+						int index = ts.atlas.GetIndexByName(upName);
+						if(index != ts.index)
 						{
-							ts.SetSprite(ts.atlas, indexs);
+							ts.SetSprite(ts.atlas, index);
 						}
 					}
 				}

@@ -53,19 +53,19 @@ public class PlayInfo : MonoBehaviour
 	{
 		// Weather index 3 means no weather object, so WetherObj needs at least 3 entries and
 		// SkyObj at least 4.
-		int indexs = UnityEngine.Random.Range(0, 4);
-		switch(indexs)
+		int index = UnityEngine.Random.Range(0, 4);
+		switch(index)
 		{
 		case 0:
-			WetherObj[indexs].SetActive(true);
-			RenderSettings.skybox = SkyObj[indexs];
+			WetherObj[index].SetActive(true);
+			RenderSettings.skybox = SkyObj[index];
 			break;
 		case 1:
-			WetherObj[indexs].SetActive(true);
+			WetherObj[index].SetActive(true);
 			RenderSettings.skybox = SkyObj[UnityEngine.Random.Range(0, 4)];
 			break;
 		case 2:
-			WetherObj[indexs].SetActive(true);
+			WetherObj[index].SetActive(true);
 			RenderSettings.skybox = SkyObj[UnityEngine.Random.Range(0, 4)];
 			break;
 		case 3:
@@ -260,7 +260,7 @@ public class PlayInfo : MonoBehaviour
 			// Next shows only when a following level exists and its state is 1.
 			if (lastlev < MD.MaxLevel - 1)
 			{
-				ManData.LevlelData Lev2 = MD.GetLD(lastlev + 1);
+				ManData.LevelData Lev2 = MD.GetLD(lastlev + 1);
 				if(Lev2.State == 1)
 				{
 					NextObj.SetActive(true);
@@ -333,12 +333,12 @@ public class PlayInfo : MonoBehaviour
 		StopSound("bgsce");
 		PlaySound("victorysound");
 		
-		ManData.LevlelData Lev1 = MD.GetLD(MD.GetCurrentLevel());
+		ManData.LevelData Lev1 = MD.GetLD(MD.GetCurrentLevel());
 		Lev1.Star = 3;
 		
 		MD.UnlockLevel(1);
 		
-		MD.SavaAllData();
+		MD.SaveAllData();
 	}
 	
 	public void DisplayRate()
