@@ -38,17 +38,17 @@ public class ManageAd : MonoBehaviour
 	{
 		for(int i = 0; i < DestArray.Length; i ++)
 		{
-			AdData thead = new AdData();
-			thead.name = DestArray[i];
-			thead.picurl = string.Empty;
+			AdData ad = new AdData();
+			ad.name = DestArray[i];
+			ad.picurl = string.Empty;
 			// Default click-through link; a remote entry with an empty desturl builds its own from
 			// the remote adurl instead.
-			thead.adurl = LocalDestUrl + "srcid=" + srcid + "&destid=" + thead.name;
-			thead.localtex = LocalTex[i];
-			thead.adtex = null;
-			thead.bDisplay = true;
+			ad.adurl = LocalDestUrl + "srcid=" + srcid + "&destid=" + ad.name;
+			ad.localtex = LocalTex[i];
+			ad.adtex = null;
+			ad.bDisplay = true;
 
-			AdList.Add(thead);
+			AdList.Add(ad);
 		}
 	}
 
@@ -230,23 +230,23 @@ public class ManageAd : MonoBehaviour
 
 					// Known names are updated in place, keeping localtex and bDisplay; unknown
 					// names are appended with no local texture.
-					AdData thead = FindAd(namestr);
-					if(thead == null)
+					AdData ad = FindAd(namestr);
+					if(ad == null)
 					{
-						thead = new AdData();
-						thead.name = namestr;
-						thead.picurl = picurl;
-						thead.adurl = urlstr;
-						thead.localtex = null;
-						thead.adtex = null;
-						thead.bDisplay = true;
-						AdList.Add(thead);
+						ad = new AdData();
+						ad.name = namestr;
+						ad.picurl = picurl;
+						ad.adurl = urlstr;
+						ad.localtex = null;
+						ad.adtex = null;
+						ad.bDisplay = true;
+						AdList.Add(ad);
 					}
 					else
 					{
-						thead.adurl = urlstr;
-						thead.adtex = null;
-						thead.picurl = picurl;
+						ad.adurl = urlstr;
+						ad.adtex = null;
+						ad.picurl = picurl;
 					}
 				}
 				else
@@ -257,10 +257,10 @@ public class ManageAd : MonoBehaviour
 					pos2 = xmlstr.IndexOf("</name>", posstart);
 					string namestr = xmlstr.Substring(pos1 + 6, pos2 - pos1 - 6);
 					namestr = namestr.Trim();
-					AdData thead = FindAd(namestr);
-					if(thead != null)
+					AdData ad = FindAd(namestr);
+					if(ad != null)
 					{
-						thead.bDisplay = false;
+						ad.bDisplay = false;
 					}
 				}
 

@@ -23,9 +23,9 @@ public class MenuBut : MonoBehaviour {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			Camera cameras = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
-			if (cameras != null) {
-				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
+			Camera uiCamera = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
+			if (uiCamera != null) {
+				Ray ray = uiCamera.ScreenPointToRay (Input.mousePosition);
 				// Only colliders on layer 8 are hit, so buttons must be placed on that layer.
 				Physics.Raycast (ray, out hit, Mathf.Infinity, 1 << 8);
 				if (null != hit.transform && hit.transform.gameObject == this.gameObject) 
@@ -62,10 +62,10 @@ public class MenuBut : MonoBehaviour {
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			Camera cameras = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
-			if (cameras != null) 
+			Camera uiCamera = (Camera)GameObject.Find("UiCamera").GetComponent(typeof(Camera));
+			if (uiCamera != null) 
 			{
-				Ray ray = cameras.ScreenPointToRay (Input.mousePosition);
+				Ray ray = uiCamera.ScreenPointToRay (Input.mousePosition);
 				Physics.Raycast (ray, out hit, Mathf.Infinity, 1 << 8);
 				if (null != hit.transform && hit.transform.gameObject == this.gameObject) 
 				{
@@ -90,68 +90,68 @@ public class MenuBut : MonoBehaviour {
 					// keys fires only the first match in this order.
 					if(hit.transform.gameObject.name.IndexOf("MoreGame") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("FlightCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("FlightCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
-						thead.FreeFullAd();
+						gamead ad = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						ad.FreeFullAd();
 
-						thead.CallMoreActivity();
+						ad.CallMoreActivity();
 					}
 					else if(hit.transform.gameObject.name.IndexOf("PlayGame") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("FlightCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("FlightCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
-						thead.FreeFullAd();
+						gamead ad = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						ad.FreeFullAd();
 
 						Application.LoadLevel("level");
 					}
 					else if(hit.transform.gameObject.name.IndexOf("ShareGame") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("FlightCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("FlightCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
-						thead.FreeFullAd();
+						gamead ad = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						ad.FreeFullAd();
 
-						thead.CallShareApp();
+						ad.CallShareApp();
 					}
 					else if(hit.transform.gameObject.name.IndexOf("LeftArrow") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("UiCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("UiCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						GameObject thead = GameObject.Find("ManaLev");
-						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
-						thead2.ClickLeft();
+						GameObject levelObj = GameObject.Find("ManaLev");
+						SmallControl levelChoice = (SmallControl)levelObj.GetComponent(typeof(SmallControl));
+						levelChoice.ClickLeft();
 					}
 					else if(hit.transform.gameObject.name.IndexOf("RightArrow") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("UiCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("UiCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						GameObject thead = GameObject.Find("ManaLev");
-						SmallControl thead2 = (SmallControl)thead.GetComponent(typeof(SmallControl));
-						thead2.ClickRight();
+						GameObject levelObj = GameObject.Find("ManaLev");
+						SmallControl levelChoice = (SmallControl)levelObj.GetComponent(typeof(SmallControl));
+						levelChoice.ClickRight();
 					}
 					else if(hit.transform.gameObject.name.IndexOf("BackBut") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("UiCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("UiCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
 						Application.LoadLevel("Menu");
 					}
 					else if(hit.transform.gameObject.name.IndexOf("ExitGame") >= 0)
 					{
-						GameObject thead1 = GameObject.Find("FlightCamera");
-						thead1.GetComponent<AudioSource>().Play();
+						GameObject soundObj = GameObject.Find("FlightCamera");
+						soundObj.GetComponent<AudioSource>().Play();
 
-						gamead thead = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
-						thead.FreeFullAd();
+						gamead ad = (gamead)GameObject.Find("UiCamera").GetComponent(typeof(gamead));
+						ad.FreeFullAd();
 
-						thead.CallAdSplash();
+						ad.CallAdSplash();
 					}
 				}
 				else

@@ -211,11 +211,11 @@ public class PlayInfo : MonoBehaviour
 			if(game.Killed >= LevelKillNum)
 			{
 				menu.Mode = (int)GameManager.GameMode.Menu;
-				GameObject _game = GameObject.Find("GooglePlayAd");
-				if(_game != null)
+				GameObject adObj = GameObject.Find("GooglePlayAd");
+				if(adObj != null)
 				{
-					PlayMy _ad = (PlayMy)_game.GetComponent(typeof(PlayMy));
-					_ad.CallFullAd();
+					PlayMy ad = (PlayMy)adObj.GetComponent(typeof(PlayMy));
+					ad.CallFullAd();
 				}
 				Invoke("playerwin", 3.0f);
 			}
@@ -236,15 +236,15 @@ public class PlayInfo : MonoBehaviour
 			if(game.Killed >= LevelKillNum)
 			{
 				Time.timeScale = 0;
-				GameObject getObj = OverObj.transform.Find("Title").gameObject;
-				exSprite _as = (exSprite)getObj.GetComponent(typeof(exSprite));
-				_as.SetSprite(_as.atlas, _as.atlas.GetIndexByName(TitleClearName));
+				GameObject titleObj = OverObj.transform.Find("Title").gameObject;
+				exSprite title = (exSprite)titleObj.GetComponent(typeof(exSprite));
+				title.SetSprite(title.atlas, title.atlas.GetIndexByName(TitleClearName));
 			}
 			else
 			{
-				GameObject getObj = OverObj.transform.Find("Title").gameObject;
-				exSprite _as = (exSprite)getObj.GetComponent(typeof(exSprite));
-				_as.SetSprite(_as.atlas, _as.atlas.GetIndexByName(TitleFailName));
+				GameObject titleObj = OverObj.transform.Find("Title").gameObject;
+				exSprite title = (exSprite)titleObj.GetComponent(typeof(exSprite));
+				title.SetSprite(title.atlas, title.atlas.GetIndexByName(TitleFailName));
 				
 			}
 			
@@ -289,9 +289,9 @@ public class PlayInfo : MonoBehaviour
 			ResumeObj.SetActive(true);
 			NextObj.SetActive(false);
 			
-			GameObject getObj = OverObj.transform.Find("Title").gameObject;
-			exSprite _as = (exSprite)getObj.GetComponent(typeof(exSprite));
-			_as.SetSprite(_as.atlas, _as.atlas.GetIndexByName(TitlePauseName));
+			GameObject titleObj = OverObj.transform.Find("Title").gameObject;
+			exSprite title = (exSprite)titleObj.GetComponent(typeof(exSprite));
+			title.SetSprite(title.atlas, title.atlas.GetIndexByName(TitlePauseName));
 		}
 		
 		
@@ -310,8 +310,8 @@ public class PlayInfo : MonoBehaviour
 	{
 		menu.Mode = (int)GameUI.GameMode.Game;
 		
-		gamead thead = (gamead)gameObject.GetComponent(typeof(gamead));
-		thead.CallAdDisplay(1);
+		gamead ad = (gamead)gameObject.GetComponent(typeof(gamead));
+		ad.CallAdDisplay(1);
 		
 		Time.timeScale = 1;
 		visibleSce(true);
@@ -348,8 +348,8 @@ public class PlayInfo : MonoBehaviour
 		RateObj.SetActive(true);
 		menu.Mode = (int)GameUI.GameMode.AD;
 		
-		gamead thead = (gamead)gameObject.GetComponent(typeof(gamead));
-		thead.CallAdDisplay(1);
+		gamead ad = (gamead)gameObject.GetComponent(typeof(gamead));
+		ad.CallAdDisplay(1);
 	}
 	
 	public bool isWin()
