@@ -139,9 +139,7 @@ public class ManageAd : MonoBehaviour
 	/// </summary>
 	IEnumerator ParseXml()
 	{
-		WWW www = null;
-
-		www= new WWW("http://gamead.adserver.example/web_ad/ad.xml");
+		WWW www = new WWW("http://gamead.adserver.example/web_ad/ad.xml");
 
 		yield return www;
 		if(www.error != null)

@@ -87,7 +87,7 @@ public class PlayInfo : MonoBehaviour
 		
 		// The layout is authored for a 600-pixel-high screen. At 1080 pixels the ratio is 1.8, so
 		// a 60-pixel zone radius becomes 108.
-		float fRatio = Screen.height*1.0f/600.0f;
+		float fRatio = Screen.height/600.0f;
 		EasyJoystick des = (EasyJoystick)JoyObj.GetComponent(typeof(EasyJoystick));
 		des.zoneRadius *= fRatio;
 		des.deadZone *= fRatio;
@@ -130,17 +130,15 @@ public class PlayInfo : MonoBehaviour
 		
 		moveObjbg = GetComponent<Camera>().WorldToScreenPoint(MissionObj.transform.position);
 		vstart = new Vector3(111*(Screen.height/600.0f), moveObjbg.y, moveObjbg.z);
-		Vector3 ss1 = GetComponent<Camera>().ScreenToWorldPoint(vstart);
-		MissionObj.transform.position = ss1;
+		ss = GetComponent<Camera>().ScreenToWorldPoint(vstart);
+		MissionObj.transform.position = ss;
 		
 		game = (GameManager)FindObjectOfType(typeof(GameManager));
 		
 		play = (PlayerController)FindObjectOfType(typeof(PlayerController));
 		weapon = play.GetComponent<WeaponController>();
 		
-		WeaponTxtPos1 = new Vector3(WeaponTxt.transform.position.x, 
-										WeaponTxt.transform.position.y,
-										WeaponTxt.transform.position.z);
+		WeaponTxtPos1 = WeaponTxt.transform.position;
 		// The reload text is longer than the ammo count, so it is shifted 150 world units left
 		// while reloading.
 		WeaponTxtPos2 = new Vector3(WeaponTxtPos1.x - 150, 
