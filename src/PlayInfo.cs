@@ -88,12 +88,12 @@ public class PlayInfo : MonoBehaviour
 		// The layout is authored for a 600-pixel-high screen. At 1080 pixels the ratio is 1.8, so
 		// a 60-pixel zone radius becomes 108.
 		float fRatio = Screen.height/600.0f;
-		EasyJoystick des = (EasyJoystick)JoyObj.GetComponent(typeof(EasyJoystick));
-		des.zoneRadius *= fRatio;
-		des.deadZone *= fRatio;
-		des.TouchSize *= fRatio;
+		EasyJoystick joystick = (EasyJoystick)JoyObj.GetComponent(typeof(EasyJoystick));
+		joystick.zoneRadius *= fRatio;
+		joystick.deadZone *= fRatio;
+		joystick.TouchSize *= fRatio;
 		
-		des.joystickPosition = (new Vector2(3.0f + des.zoneRadius, des.zoneRadius + 3.0f));
+		joystick.joystickPosition = (new Vector2(3.0f + joystick.zoneRadius, joystick.zoneRadius + 3.0f));
 		
 		Vector3 moveObjbg = GetComponent<Camera>().WorldToScreenPoint(KillObj.transform.position);
 		// Pins the widget a fixed, height-scaled distance from the right edge while keeping its
